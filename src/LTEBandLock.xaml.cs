@@ -113,30 +113,34 @@ namespace LTEBandLock
             {
                 Int32 NetworkType = 0;
                 iltebandlock.GetLTEType(out NetworkType);
-                // Comparing with the current device mode skips the Set call when the button
-                // matches what the device already reports, as with the initial check made in the
-                // constructor.
-                if (LTERadioButton.Equals(sender) && NetworkType != LTEONLY)
+                // Comparing with the current device mode skips the prompt and the Set call when the
+                // button matches what the device already reports, as with the initial check made in
+                // the constructor. A change takes effect only after the reboot that follows it.
+                if (LTERadioButton.Equals(sender) && NetworkType != LTEONLY && RebootConfirmed(sender, NetworkType))
                 {
                     iltebandlock.SetLTEOnly();
                     // Re-asserts the checked state after the native call returns; radio buttons
                     // sharing GroupName "NetworkType" uncheck the others.
                     LTERadioButton.IsChecked = true;
+                    mPowerManagementObject.Reboot();
                 }
-                else if (Band4RadioButton.Equals(sender) && NetworkType != LTEBANDFOURONLY)
+                else if (Band4RadioButton.Equals(sender) && NetworkType != LTEBANDFOURONLY && RebootConfirmed(sender, NetworkType))
                 {
                     iltebandlock.SetLTEBandFourOnly();
                     Band4RadioButton.IsChecked = true;
+                    mPowerManagementObject.Reboot();
                 }
-                else if (Band17RadioButton.Equals(sender) && NetworkType != LTEBANDSEVENTEENONLY)
+                else if (Band17RadioButton.Equals(sender) && NetworkType != LTEBANDSEVENTEENONLY && RebootConfirmed(sender, NetworkType))
                 {
                     iltebandlock.SetLTEBandSeventeenOnly();
                     Band17RadioButton.IsChecked = true;
+                    mPowerManagementObject.Reboot();
                 }
-                else if (AutoRadioButton.Equals(sender) && NetworkType != AUTOMATIC)
+                else if (AutoRadioButton.Equals(sender) && NetworkType != AUTOMATIC && RebootConfirmed(sender, NetworkType))
                 {
                     iltebandlock.SetAutomatic();
                     AutoRadioButton.IsChecked = true;
+                    mPowerManagementObject.Reboot();
                 }                
             }
             catch (COMException ex)
@@ -147,6 +151,23 @@ namespace LTEBandLock
             {
                 MessageBox.Show(ex1.ToString());
             }
+        }
+
+        // Asks before a change of network type, which needs a reboot. If the user declines, the
+        // button of the type the device keeps is checked again.
+        private bool RebootConfirmed(object sender, Int32 NetworkType)
+        {
+            if (MessageBox.Show(LTERebootMessage, RebootTitle, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            {
+                return true;
+            }
+            ((RadioButton)sender).IsChecked = false;
+            RadioButton[] buttons = { LTERadioButton, Band4RadioButton, Band17RadioButton, AutoRadioButton };
+            if (NetworkType >= LTEONLY && NetworkType <= AUTOMATIC)
+            {
+                buttons[NetworkType - LTEONLY].IsChecked = true;
+            }
+            return false;
         }
     }
 }
